@@ -101,8 +101,8 @@ public class gameplay : MonoBehaviour
 
         for (int i = 0; i < data.item.Count(); i++)
         {
-            // Any type other than pistol_bullet or heart is spawned from the magnet prefab.
-            item temp_item = data.item[i].type == item_type.pistol_bullet ? Instantiate(point).GetComponent<item>() : data.item[i].type == item_type.heart ? Instantiate(heart).GetComponent<item>() : Instantiate(magnet).GetComponent<item>();
+            // Each item comes back from its own prefab: point, heart, else magnet.
+            item temp_item = data.item[i].type == item_type.point ? Instantiate(point).GetComponent<item>() : data.item[i].type == item_type.heart ? Instantiate(heart).GetComponent<item>() : Instantiate(magnet).GetComponent<item>();
             temp_item.type = data.item[i].type;
             temp_item.transform.position = new Vector2(data.item[i].x, data.item[i].y);
             temp_item.take = data.item[i].take;

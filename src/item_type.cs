@@ -1,0 +1,6 @@
+public enum item_type
+{
+    point,
+    heart,
+    magnet
+}
