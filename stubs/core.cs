@@ -36,7 +36,7 @@ namespace UnityEngine
         public static T FindFirstObjectByType<T>() where T : Object => FindObjectsByType<T>(FindObjectsSortMode.None).FirstOrDefault();
         public static T FindAnyObjectByType<T>() where T : Object => FindFirstObjectByType<T>();
         public static T[] FindObjectsByType<T>(FindObjectsSortMode mode) where T : Object =>
-            host.live.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
+            host.objects.SelectMany(g => g.components).OfType<T>().ToArray();
     }
 
     public enum FindObjectsSortMode { None }
@@ -77,7 +77,7 @@ namespace UnityEngine
             else components.Add(component);
             return component;
         }
-        public static GameObject[] FindGameObjectsWithTag(string tag) => host.live.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+        public static GameObject[] FindGameObjectsWithTag(string tag) => host.objects.Where(g => g.tag == tag).ToArray();
     }
 
     public class Component : Object
