@@ -190,6 +190,6 @@ public class gun : MonoBehaviour
         float cam_y = Mathf.Clamp(cam_pos.y, camera_clamp.z, camera_clamp.w);
 
         camera.transform.position = Vector3.Lerp(camera.transform.position, new Vector3(cam_x, cam_y, cam_pos.z), Time.deltaTime * 5);
-        transform.rotation = Quaternion.Euler(0, 0, rot_z * Time.timeScale);
+        transform.rotation = Quaternion.Euler(0, 0, rot_z);
     }
 }

@@ -20,7 +20,7 @@ public class player : MonoBehaviour
     public float take = 2;
 
     /// <summary>
-    /// Setting this to true spawns a new effect as a child each time.
+    /// Setting this to true spawns a new effect as a child and restarts the circle each time.
     /// </summary>
     [HideInInspector] public bool _annihilation;
     public bool annihilation
@@ -30,7 +30,10 @@ public class player : MonoBehaviour
             _annihilation = value;
 
             if (_annihilation)
+            {
+                annihilation_radius = 1;
                 Instantiate(annihilation_effect, transform);
+            }
         }
     }
 

@@ -69,7 +69,7 @@ public class settings : MonoBehaviour
         // The dropdown lists the array in reverse, and this maps back. With 5 resolutions, option
         // 0 is entry 4 and option 4 is entry 0.
         Resolution resolution = resolutions[Mathf.Abs(index - resolutions.Length + 1)];
-        Screen.SetResolution(resolution.width, resolution.height, Screen.fullScreen);
+        Screen.SetResolution(resolution.width, resolution.height, fullscreen.isOn);
     }
 
     public void set_fullscreen(bool value)

@@ -169,17 +169,24 @@ namespace UnityEngine
     public struct RefreshRate { public uint numerator, denominator; }
     public struct Resolution { public int width, height; public RefreshRate refreshRateRatio; }
 
-    // The display; the host says which resolutions it offers.
+    // The display; the host says which resolutions it offers. As in the engine, a change made during
+    // a frame takes effect at its end, the last one asked for winning; until then the old values read.
     public static class Screen
     {
         public static int width = 1920, height = 1080;
-        public static bool fullScreen = true;
+        static bool full = true;
+        static (int, int, bool)? wanted;
+        public static bool fullScreen { get => full; set => SetResolution(wanted?.Item1 ?? width, wanted?.Item2 ?? height, value); }
         public static Resolution[] resolutions = new Resolution[0];
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
+            wanted = (width, height, fullscreen);
+            if (!host.in_frame) apply();
+        }
+        internal static void apply()
+        {
+            if (wanted is (int, int, bool) change) (width, height, full) = change;
+            wanted = null;
         }
     }
 

@@ -49,6 +49,7 @@ public class menu_tests : game
         host.load(0);
         play("run 0.1");
         Assert.Equal(0.1f, find<settings>().master_volume.value);
+        // The saved mode holds, though the display still reads the old one in the frame it loads.
         Assert.Equal((1920, false), (Screen.width, Screen.fullScreen));
     }
 
