@@ -26,8 +26,8 @@ public class item : MonoBehaviour
             y = transform.position.y;
             // The integer Range excludes 100, so the hop angle is 80 to 99 degrees, close to
             // straight up.
-            float rng = Random.Range(80, 100) * Mathf.Deg2Rad;
-            rb.AddForce(new Vector2(Mathf.Cos(rng), Mathf.Sin(rng)) * force, ForceMode2D.Impulse);
+            float angle = Random.Range(80, 100) * Mathf.Deg2Rad;
+            rb.AddForce(new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * force, ForceMode2D.Impulse);
             jumped = true;
         }
     }
