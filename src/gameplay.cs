@@ -85,11 +85,11 @@ public class gameplay : MonoBehaviour
         if (data.level_up > skills.level_up) skills.level_up = data.level_up;
         stats.auto = data.auto;
         control.pause_skills = data.pause;
-        skills.choosed_skills.AddRange(data.choosed_skills.ToList());
+        skills.choosed_skills.AddRange(data.choosed_skills);
         // Runs before the saved skills are reapplied, so their effects start from the reset state.
         stats.clean();
-        foreach (skill skill in new List<skill>(data.applied_skills)) skills.apply_skill(skill, true);
-        foreach (skill skill in new List<skill>(data.choosed_skills)) skills.create(skill);
+        foreach (skill skill in data.applied_skills) skills.apply_skill(skill, true);
+        foreach (skill skill in data.choosed_skills) skills.create(skill);
         for (int i = 0; i < data.enemy.Count(); i++)
         {
             // Enemies are rebuilt by prefab name under Resources/prefabs, so renaming a prefab

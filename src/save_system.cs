@@ -58,9 +58,7 @@ public static class save_system
         {
             try
             {
-                gameplay_data data = JsonUtility.FromJson<gameplay_data>(File.ReadAllText(path));
-
-                return data;
+                return JsonUtility.FromJson<gameplay_data>(File.ReadAllText(path));
             }
             catch (ArgumentException) { }
         }

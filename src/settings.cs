@@ -34,7 +34,7 @@ public class settings : MonoBehaviour
         for (int i = 0; i < resolutions.Length; ++i)
         {
             // Integer division truncates the refresh rate, so 59940/1000 shows as 59.
-            string option = resolutions[i].width.ToString() + "x" + resolutions[i].height.ToString() + "[" + ((int)(resolutions[i].refreshRateRatio.numerator / resolutions[i].refreshRateRatio.denominator)).ToString() + "]";
+            string option = resolutions[i].width.ToString() + "x" + resolutions[i].height.ToString() + "[" + (resolutions[i].refreshRateRatio.numerator / resolutions[i].refreshRateRatio.denominator).ToString() + "]";
             options.Add(option);
         }
 
