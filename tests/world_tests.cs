@@ -60,8 +60,8 @@ public class world_tests : game
     {
         quiet_run();
         GameObject popup = Object.Instantiate(find<gun>().bullet.GetComponent<bullet>().damage_deal);
-        popup.GetComponent<damage_deal>().damage = 5.7f;
         damage_deal deal = popup.GetComponent<damage_deal>();
+        deal.damage = 5.7f;
         play("run 0.1");
         Assert.Equal("5.7", deal.text.text);
         Assert.InRange(((RectTransform)deal.text.transform).anchoredPosition.magnitude, 0.0001f, 0.05f);
